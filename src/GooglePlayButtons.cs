@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; it only exists as a component.
+/// </summary>
+public class GooglePlayButtons : MonoBehaviour {
+
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
