@@ -57,7 +57,7 @@ namespace UnityEngine
 		{
 			for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized) action(f);
+					if (!f.IsDefined(typeof(NonSerializedAttribute), false)) action(f);
 		}
 
 		public static void Destroy(Object obj) => Host.toDestroy.Add((GameObject)obj);
