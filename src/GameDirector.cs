@@ -383,6 +383,8 @@ public class GameDirector : MonoBehaviour {
 					int position = 1;
 					string userFirst = String.Empty;
 					string userSecond = String.Empty;
+					// Found anew each pass, so a first place from an earlier pass does not hide the leaders.
+					myFacebookRank = 0;
 					foreach (var lbEntry in leaderboard) {
 						FacebookManager.Instance.RequestPicture (lbEntry.Id, 64, 64, false, texture => {
 								lbEntry.Picture = texture;
