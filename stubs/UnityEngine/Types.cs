@@ -136,9 +136,11 @@ namespace UnityEngine
 		public void AddClip(string trigger, float length, bool loop, params (float time, Action action)[] events) =>
 			clips[trigger] = new Clip { length = length, loop = loop, events = events.OrderBy(e => e.time).ToArray() };
 
-		/// <summary>Plays the trigger's clip from its start, in place of the one playing.</summary>
+		/// <summary>Plays the trigger's clip from its start, in place of the one playing; an animator
+		/// that is not running ignores it.</summary>
 		public void SetTrigger(string name)
 		{
+			if (!enabled || !gameObject.activeInHierarchy) return;
 			clips.TryGetValue(name, out playing);
 			clipTime = 0;
 			next = 0;
