@@ -111,7 +111,9 @@ public class Jobs : Play
 		Assert.True(Shown("PowerBar"));
 		Assert.True(Called("[admob] banner 1 Refresh"));
 		Assert.NotEqual(spots, GameObject.Find("Spots").transform.Cast<Transform>().Select(t => t.position.x).ToList());
-		Do("wait 1.3", "tap");
+		Do("wait 1.3");
+		Assert.Equal(0, Camera.main.transform.position.x);
+		Do("tap");
 		Land();
 		Do("press GameOver.ButtonUp_GameOver", "wait 1");
 		Assert.Contains("Menu", Screens);

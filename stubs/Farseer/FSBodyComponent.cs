@@ -1,6 +1,6 @@
 // Stand-in for the Farseer port's FSBodyComponent: makes the object's body, at the object's position on
-// first use or at Start, from the shape and settings that the scene gives it; after each step a dynamic
-// body's position is copied to the transform; OnDestroy takes the body out of the world.
+// first use or at Start, from the shape and settings that the scene gives it; after each step, and each
+// frame, a dynamic body's position is copied to the transform; OnDestroy takes the body out of the world.
 using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using UnityEngine;
@@ -34,6 +34,12 @@ public class FSBodyComponent : MonoBehaviour
 	}
 
 	void Start() => _ = PhysicsBody;
+
+	// A frame without a physics step still shows the body where it is, e.g. just after it was moved.
+	void Update()
+	{
+		if (body != null) World.Follow(body);
+	}
 
 	void OnDestroy()
 	{

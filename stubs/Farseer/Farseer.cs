@@ -114,7 +114,13 @@ namespace FarseerPhysics.Dynamics
 					if (enabled && b.IsStatic && !a.IsSensor && !b.IsSensor) PushOut(a, b, normal, depth);
 				}
 			touching.Keys.Where(p => !bodies.Contains(p.Item1) || !bodies.Contains(p.Item2)).ToList().ForEach(p => touching.Remove(p));
-			foreach (var b in bodies.Where(b => !b.IsStatic && b.Follower is not null))
+			foreach (var b in bodies) Follow(b);
+		}
+
+		/// <summary>An enabled dynamic body's position is copied to its transform.</summary>
+		internal static void Follow(Body b)
+		{
+			if (b.Enabled && !b.IsStatic && b.Follower is not null)
 				b.Follower.position = new UnityEngine.Vector3(b.Position.X, b.Position.Y, b.Follower.position.z);
 		}
 
