@@ -74,12 +74,14 @@ public class Jobs : Play
 	public void Records_SavedWhenBeatenAndThereAtTheNextLaunch()
 	{
 		Launch(prefs: "HighScore=30");
-		Do("wait 3");
+		Do("wait 3", "press GameDirector.Facebook_Connect", "wait 4", "press GameDirector.GooglePlay_Login", "wait 2");
 		Flick();
 		Do("wait 4");
 		Assert.Equal("You got a New High Score!", Text("Speech"));
 		Land();
 		Assert.Contains("HighScore=61", Prefs);
+		Assert.True(Called("[facebook] SubmitScore 61"));
+		Assert.True(Called("[google] SubmitScoreById YOUR_GOOGLE_LEADERBOARD_ID 61"));
 		Assert.Equal("High Score: 61cm", Text("HighScoreText"));
 		Scene.Build();
 		Do("wait 0.1");
