@@ -175,7 +175,8 @@ public class SPFacebook
 		Print("LoadFrientdsInfo " + limit);
 		Later(() =>
 		{
-			friendsList = state.friends.Where(f => IsLoggedIn).Take(limit).Select(f => new FacebookUserInfo { id = f.Id, name = f.Name }).ToList();
+			friendsList = !IsLoggedIn ? new List<FacebookUserInfo>() :
+				state.friends.Take(limit).Select(f => new FacebookUserInfo { id = f.Id, name = f.Name }).ToList();
 			OnFriendsDataRequestCompleteAction?.Invoke(Result());
 		});
 	}
