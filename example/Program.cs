@@ -27,8 +27,8 @@ public static class Program
 		var output = new StringBuilder("> " + line.Trim() + "\n");
 		switch (words[0])
 		{
-			case "wait" when words.Length == 2:
-				Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+			case "wait" when words.Length == 2 && float.TryParse(words[1], CultureInfo.InvariantCulture, out var seconds):
+				Host.Run(seconds);
 				break;
 			case "tap":
 				Host.Tap();
@@ -45,11 +45,11 @@ public static class Program
 				catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
 				Host.Run(1f / 60);
 				break;
-			case "friend" when words.Length == 3:
-				FacebookManager.AddFriend(words[1], int.Parse(words[2]));
+			case "friend" when words.Length == 3 && int.TryParse(words[2], out var friendScore):
+				FacebookManager.AddFriend(words[1], friendScore);
 				break;
-			case "rival" when words.Length == 3:
-				GooglePlayManager.AddPlayer(words[1], long.Parse(words[2]));
+			case "rival" when words.Length == 3 && long.TryParse(words[2], out var rivalScore):
+				GooglePlayManager.AddPlayer(words[1], rivalScore);
 				break;
 			default:
 				return output + "commands: wait SECONDS, tap, press Type.Method, friend NAME SCORE, rival NAME SCORE\n";
