@@ -116,22 +116,22 @@ public class GameDirector : MonoBehaviour {
 	 * Google Ads
 	 */
 	public void CreateBannerUpperLeft() {
-		// The banner is created hidden; AdMob_Show must be called before it appears. The AdMob_*
-		// methods below assume this has run, since banner1 is otherwise null.
+		// The banner is created hidden; AdMob_Show must be called before it appears. Until this has run,
+		// and after AdMob_Destroy, banner1 is null and the AdMob_* methods below do nothing.
 		banner1 = AndroidAdMobController.instance.CreateAdBanner( TextAnchor.UpperRight , GADBannerSize.BANNER);
 		banner1.Hide();
 	}
 
 	public void AdMob_Hide() {
-		banner1.Hide();
+		if (banner1 != null) banner1.Hide();
 	}
 
 	public void AdMob_Show() {
-		banner1.Show();
+		if (banner1 != null) banner1.Show();
 	}
 
 	public void AdMob_Refresh() {
-		banner1.Refresh();
+		if (banner1 != null) banner1.Refresh();
 	}
 
 	public void AdMob_Destroy() {

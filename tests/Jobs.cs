@@ -231,7 +231,7 @@ public class Jobs : Play
 	}
 
 	[Fact]
-	public void Ads_BannerMadeHiddenShownInPlayHiddenInMenusRefreshedAndDestroyed()
+	public void Ads_BannerMadeHiddenShownInPlayHiddenInMenusRefreshedAndDestroyedBeforeAReplay()
 	{
 		Launch();
 		Do("wait 3", "press MenuLoop.ClickedPlayGame");
@@ -245,7 +245,12 @@ public class Jobs : Play
 		Assert.Single(AndroidAdMobController.instance.banners);
 		Do("press GameLoop.ResetGame");
 		Assert.True(Called("[admob] banner 1 Refresh"));
+		Do("wait 1.3", "tap");
+		Land();
 		Do("press GameDirector.AdMob_Destroy");
 		Assert.Empty(AndroidAdMobController.instance.banners);
+		Do("press GameOver.ButtonUp_Replay", "wait 2");
+		Assert.Equal("Distance: 0cm", Text("DistanceText"));
+		Assert.True(Shown("PowerBar"));
 	}
 }
