@@ -3,8 +3,8 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// Receives Leaderboard's messages on gObj_Leaderboard: asks GameDirector for the scores and, once they
-/// have come, writes its rows into this object's text and hides the "Loading" status.
+/// Receives Leaderboard's messages on gObj_Leaderboard: asks GameDirector for the scores and, each time they
+/// come for the board last asked for, writes its rows into this object's text and hides the "Loading" status.
 /// </summary>
 public class LeaderboardScores : MonoBehaviour {
 
@@ -12,7 +12,7 @@ public class LeaderboardScores : MonoBehaviour {
 
 	private TextMeshProUGUI txt_Scores;
 
-	// The Facebook list that was shown when the request went out; a new list is the answer.
+	// The Facebook list held when the request went out, then the one last shown; each new list rewrites the rows.
 	private List<LeaderboardEntry> facebookRequested;
 	private bool waitingForFacebook;
 
@@ -37,7 +37,7 @@ public class LeaderboardScores : MonoBehaviour {
 
 	void Update () {
 		if (waitingForFacebook && GameDirector.Instance.facebookLeaderboard != facebookRequested){
-			waitingForFacebook = false;
+			facebookRequested = GameDirector.Instance.facebookLeaderboard;
 			string rows = "";
 			int rank = 1;
 			foreach (var lbEntry in GameDirector.Instance.facebookLeaderboard){
@@ -48,7 +48,6 @@ public class LeaderboardScores : MonoBehaviour {
 	}
 
 	private void GooglePlayScoresReceived (GooglePlayResult result) {
-		GooglePlayManager.ActionScoreRequestReceived -= GooglePlayScoresReceived;
 		ShowRows(GameDirector.Instance.myGoogleRank + ". " + GameDirector.Instance.myGoogleName + " " + GameDirector.Instance.myGoogleScore);
 	}
 

@@ -180,7 +180,7 @@ public class Jobs : Play
 	}
 
 	[Fact]
-	public void Leaderboard_SignInsFromItOpenTheBoardsAndTheRowsShow()
+	public void Leaderboard_SignInsFromItOpenTheBoardsOnTheSyncedRows()
 	{
 		Launch(prefs: "HighScore=400");
 		Do("friend Anna 500", "rival Zed 900", "wait 3", "press MenuLoop.ClickedLeaderboard", "wait 1");
@@ -191,12 +191,12 @@ public class Jobs : Play
 		Assert.Equal(180, Get<Transform>("SlideOutMenu").localPosition.x, 1f);
 		Assert.Equal("Facebook Leaderboard", Text("LeaderboardTitle"));
 		Assert.False(Shown("Status"));
+		Assert.Equal("1. Anna 500\n2. " + Environment.UserName + " 400", Text("Leaderboard"));
 		Do("press Leaderboard.ButtonFacebookClicked");
 		Assert.Equal("Loading", Text("Status"));
 		Do("wait 1");
-		Assert.Equal("1. Anna 500\n2. " + Environment.UserName + " 400", Text("Leaderboard"));
 		Assert.False(Shown("Status"));
-		Do("press Leaderboard.ButtonClickedGoogleLogin", "wait 3", "press Leaderboard.ButtonGoogleClicked", "wait 1");
+		Do("press Leaderboard.ButtonClickedGoogleLogin", "wait 3");
 		Assert.False(Shown("GoogleLogin"));
 		Assert.Equal("Google Play Leaderboard", Text("LeaderboardTitle"));
 		Assert.Equal("2. " + Environment.UserName + " 400", Text("Leaderboard"));
