@@ -25,7 +25,8 @@ public class PowerBar : MonoBehaviour {
 	}
 
 	void Update(){
-		if(Input.GetMouseButtonDown(0)){
+		// A click while the hide or the flick is pending is ignored, so one shot flicks once.
+		if(Input.GetMouseButtonDown(0) && !IsInvoking("HideBarAndFlick") && !IsInvoking("DoFlick")){
 
 			// Freezing the pointer holds the zone it is in, and its speed is copied at the moment
 			// of the click.

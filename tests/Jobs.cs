@@ -50,7 +50,8 @@ public class Jobs : Play
 		Launch(seed: 2);
 		Do("wait 3");
 		Flick();
-		Do("wait 4");
+		// A second tap while the flick is pending is ignored: the flight below is that of one flick.
+		Do("wait 0.8", "tap", "wait 3.2");
 		Assert.Contains("Hud", Screens);
 		Assert.True(Bean.position.x > 20);
 		Assert.Equal(Bean.position.x, Camera.main.transform.position.x);

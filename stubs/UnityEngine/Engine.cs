@@ -148,6 +148,7 @@ namespace UnityEngine
 	{
 		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Pending(this, methodName, null, Time.time + time, false));
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(p => p.target == this && p.method == methodName);
+		public bool IsInvoking(string methodName) => Host.invokes.Any(p => p.target == this && p.method == methodName);
 	}
 
 	public class Transform : Component, IEnumerable
