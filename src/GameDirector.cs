@@ -118,7 +118,7 @@ public class GameDirector : MonoBehaviour {
 	public void CreateBannerUpperLeft() {
 		// The banner is created hidden; AdMob_Show must be called before it appears. Until this has run,
 		// and after AdMob_Destroy, banner1 is null and the AdMob_* methods below do nothing.
-		banner1 = AndroidAdMobController.instance.CreateAdBanner( TextAnchor.UpperRight , GADBannerSize.BANNER);
+		banner1 = AndroidAdMobController.instance.CreateAdBanner( TextAnchor.UpperLeft , GADBannerSize.BANNER);
 		banner1.Hide();
 	}
 

@@ -236,7 +236,7 @@ public class Jobs : Play
 	{
 		Launch();
 		Do("wait 3", "press MenuLoop.ClickedPlayGame");
-		Assert.Equal(new[] { "[admob] CreateAdBanner UpperRight BANNER -> 1", "[admob] banner 1 Hide", "[admob] banner 1 Show" },
+		Assert.Equal(new[] { "[admob] CreateAdBanner UpperLeft BANNER -> 1", "[admob] banner 1 Hide", "[admob] banner 1 Show" },
 			Host.serviceCalls.Where(c => c.Contains("anner")));
 		var banner = AndroidAdMobController.instance.banners[1];
 		Do("press GameLoop.ClickedReturnToMenuButton", "wait 1");
