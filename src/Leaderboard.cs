@@ -478,52 +478,52 @@ public class Leaderboard : MonoBehaviour
         if (!showAllUsers) //Initially clicking on friends only button.
         {
             btn_AllUsers.interactable = true;
-            txt_AllUsers.color = clr_GoogleOff;
+            txt_AllUsers.color = clr_GoogleOn;
 
             btn_FriendsOnly.interactable = false;
-            txt_FriendsOnly.color = clr_GoogleOn;
+            txt_FriendsOnly.color = clr_GoogleOff;
         }
         else // Initially clicking on all users button.
         {
             btn_AllUsers.interactable = false;
-            txt_AllUsers.color = clr_GoogleOn;
+            txt_AllUsers.color = clr_GoogleOff;
 
             btn_FriendsOnly.interactable = true;
-            txt_FriendsOnly.color = clr_GoogleOff;
+            txt_FriendsOnly.color = clr_GoogleOn;
         }
 
         // Only the current span's button is locked, so exactly one span is locked at any time.
         if (timeSpan == TimeSpan.AllTime)
         {
             btn_AllTime.interactable = false;
-            txt_AllTime.color = clr_GoogleOn;
+            txt_AllTime.color = clr_GoogleOff;
         }
         else
         {
             btn_AllTime.interactable = true;
-            txt_AllTime.color = clr_GoogleOff;
+            txt_AllTime.color = clr_GoogleOn;
         }
 
         if (timeSpan == TimeSpan.Weekly)
         {
             btn_Weekly.interactable = false;
-            txt_Weekly.color = clr_GoogleOn;
+            txt_Weekly.color = clr_GoogleOff;
         }
         else
         {
             btn_Weekly.interactable = true;
-            txt_Weekly.color = clr_GoogleOff;
+            txt_Weekly.color = clr_GoogleOn;
         }
 
         if (timeSpan == TimeSpan.Daily)
         {
             btn_Daily.interactable = false;
-            txt_Daily.color = clr_GoogleOn;
+            txt_Daily.color = clr_GoogleOff;
         }
         else
         {
             btn_Daily.interactable = true;
-            txt_Daily.color = clr_GoogleOff;
+            txt_Daily.color = clr_GoogleOn;
         }
 
 
