@@ -71,6 +71,7 @@ public class Bean : MonoBehaviour {
 		UpdateHighScore();
 		targetsHit = 0;
 		powerUpsHit = 0;
+		powerUpCount = 0;
 		newHighScore = false;
 		text_PowerUps.SetText (string_PowerUps, 0);
 		trailRen_motionTrail.enabled = false;
